@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
-using VoxelBusters.NativePlugins.DemoApp;
 using NativeDialogModes;
 
 /// <summary>
