@@ -296,6 +296,9 @@ public class FacebookManager : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		// RGB24 drops alpha. The size follows the current screen, so the PNG grows with the device
 		// resolution.
+		if (tex != null) {
+			Destroy(tex);
+		}
 		tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		tex.Apply();

@@ -32,6 +32,11 @@ public class FacebookManagerTests : GameTest {
         Assert.Equal(Screen.height, image("posting").height);
         press(delegate { fm.onPostOrNot(1); });
         Assert.DoesNotContain("with a 0-byte image", printed.ToString());
+
+        // The next victory's screenshot releases the previous one's texture.
+        Texture first = image("posting");
+        press(delegate { fm.takeScreenshot(false); });
+        Assert.True(first == null);
     }
 
     [Fact]

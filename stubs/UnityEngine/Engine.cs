@@ -62,7 +62,41 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Component {
+	// Unity's base of components and assets. Destroy releases an object at once here, and a
+	// destroyed object then equals null, as in Unity.
+	public class Object {
+		private bool destroyed;
+
+		public static void Destroy(Object _obj) {
+			_obj.destroyed = true;
+			_obj.release();
+		}
+
+		internal virtual void release() {
+		}
+
+		private static bool alive(Object _obj) {
+			return !ReferenceEquals(_obj, null) && !_obj.destroyed;
+		}
+
+		public static bool operator ==(Object _a, Object _b) {
+			return alive(_a) && alive(_b) ? ReferenceEquals(_a, _b) : !alive(_a) && !alive(_b);
+		}
+
+		public static bool operator !=(Object _a, Object _b) {
+			return !(_a == _b);
+		}
+
+		public override bool Equals(object _other) {
+			return base.Equals(_other);
+		}
+
+		public override int GetHashCode() {
+			return base.GetHashCode();
+		}
+	}
+
+	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 

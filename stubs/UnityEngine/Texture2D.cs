@@ -7,13 +7,13 @@ using StbImageWriteSharp;
 namespace UnityEngine {
 	public enum TextureFormat { RGB24 }
 
-	public class Texture {
+	public class Texture : Object {
 		public int width;
 		public int height;
 	}
 
 	public class Texture2D : Texture {
-		private readonly byte[] pixels;
+		private byte[] pixels;
 
 		public Texture2D(int _width, int _height, TextureFormat _format, bool _mipChain) {
 			width = _width;
@@ -31,6 +31,11 @@ namespace UnityEngine {
 
 		// Nothing to upload: there is no graphics card.
 		public void Apply() {
+		}
+
+		// Frees the pixels, as Unity frees the texture's native memory.
+		internal override void release() {
+			pixels = null;
 		}
 
 		public byte[] EncodeToPNG() {
