@@ -379,10 +379,10 @@ public class FacebookManager : MonoBehaviour
 	public void postAuto(int _dia)
 	{
 		postDia = _dia;
-		StartCoroutine(askToAUtoPost());	
+		StartCoroutine(askToAutoPost());	
 	}
 
-	private IEnumerator askToAUtoPost()
+	private IEnumerator askToAutoPost()
 	{
 		// The message is prefilled with the gem amount and the share link, and the user can still
 		// edit it.
