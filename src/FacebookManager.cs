@@ -459,7 +459,7 @@ public class FacebookManager : MonoBehaviour
 		}else{
 			// The reward is a tenth of the purchase, rounded half up, which holds for non-negative
 			// amounts. For example, 25 gives 2.5 + 0.5 = 3, and 24 gives 2.9 truncated to 2.
-			Player.instance.dia += (int)(((float)postDia/10.0f)+0.5f);
+			Player.instance.dia += (int)((postDia/10.0f)+0.5f);
 			Player.instance.saveEtc();
 			// Only the scene that is currently showing gets its resource display refreshed. In
 			// other states the new gems show on the next update.
