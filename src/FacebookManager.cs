@@ -70,8 +70,8 @@ public class FacebookManager : MonoBehaviour
 		yield return null;
 
 		DebugManager.add("FacebookManager.init : NP.Twitter.Initialize");
-		bool _isTwitterInited = NPBinding.Twitter.Initialise();
-		DebugManager.add("FacebookManager.init : isTwitterInitialised = "+_isTwitterInited);
+		bool isTwitterInited = NPBinding.Twitter.Initialise();
+		DebugManager.add("FacebookManager.init : isTwitterInitialised = "+isTwitterInited);
 		yield return null;
 
 		DebugManager.add("FacebookManager.init : prepare sampleImageByte");
